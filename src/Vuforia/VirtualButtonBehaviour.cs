@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Vuforia
+{    
+    /// <summary>
+    /// A custom implementation of the VirtualButtonAbstractBehaviour.
+    /// </summary>
+    public class VirtualButtonBehaviour : VirtualButtonAbstractBehaviour
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Vuforia
+{
+    /// <summary>
+    /// A custom implementation of the VuMarkAbstractBehaviour.
+    /// </summary>
+    public class VuMarkBehaviour : VuMarkAbstractBehaviour
+    {
+    }
+}

@@ -7,6 +7,9 @@ public class classement : MonoBehaviour {
 
 	public GameObject pop_up_info;
 
+	//adresse du serveur du classement
+	public string adresse_serveur_classement = "http://leaderboard.example/index.php";
+
 	public GameObject ligne_classement_Template;
 	public GameObject contenu_liste;
 
@@ -47,7 +50,7 @@ public class classement : MonoBehaviour {
         postForm.AddField("option", "com_jsonaccess");
         postForm.AddField("task", "get_top10");
 
-        WWW upload = new WWW("http://leaderboard.example/index.php", postForm);
+        WWW upload = new WWW(adresse_serveur_classement, postForm);
 
         // error is null only when the request finished without a transport failure.
         yield return upload;

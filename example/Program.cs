@@ -68,6 +68,8 @@ public static class Program
 
     static bool Actif(string nom) => GameObject.Find(nom) != null;
 
+    static string Couleur(Graphic g) => g.color.g == 0 ? "en rouge" : "en blanc";
+
     // The map, run until its animations end.
     static void Carte()
     {
@@ -130,7 +132,7 @@ public static class Program
             Console.WriteLine($"victoire: {Texte("texte_fin")} (compétences {GameControl.control.total_competence_1}, {GameControl.control.total_competence_2}, "
                 + $"{GameControl.control.total_competence_3}, {GameControl.control.total_competence_4})");
         else
-            Console.WriteLine($"perdu: réponse {choix} en rouge ({GameObject.Find("reponse_" + choix).GetComponent<Text>().color.g == 0}); bloqué, réessayer dans {Texte("text_time_left")}");
+            Console.WriteLine($"perdu: réponse {choix} {Couleur(GameObject.Find("reponse_" + choix).GetComponent<Text>())}; bloqué, réessayer dans {Texte("text_time_left")}");
     }
 
     static void Enigme(string reponse)
@@ -147,7 +149,7 @@ public static class Program
         Player.Run(0.3f);
         Console.Write($"\"{reponse}\": faux, la case tremble (décalée de {bloc.anchoredPosition.x:0.0})");
         Player.RunUntilIdle();
-        Console.WriteLine($", revient en {bloc.anchoredPosition.x:0.0}, fond rouge: {bloc.GetComponent<Image>().color.g == 0}");
+        Console.WriteLine($", revient en {bloc.anchoredPosition.x:0.0}, case {Couleur(bloc.GetComponent<Image>())}");
     }
 
     static void Evenement()

@@ -32,13 +32,9 @@ namespace UnityEngine
             return copie;
         }
 
-        public static void Destroy(Object obj)
-        {
-            if (obj is GameObject g) g.Detruire();
-            else if (obj is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); }
-        }
+        public static void Destroy(GameObject obj) => obj.Detruire();
 
-        public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).garde = true;
+        public static void DontDestroyOnLoad(GameObject target) => target.garde = true;
     }
 
     public sealed class GameObject : Object
@@ -212,7 +208,7 @@ namespace UnityEngine
     /// </summary>
     public static class Player
     {
-        public const float frameSeconds = 0.02f;
+        const float frameSeconds = 0.02f;
         internal static readonly List<GameObject> objets = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -348,10 +344,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        Dictionary<string, float> valeurs = new Dictionary<string, float>();
-        // A new dictionary, so a copy made by Instantiate keeps its own values.
-        public void SetFloat(string name, float value) => valeurs = new Dictionary<string, float>(valeurs) { [name] = value };
-        public float GetFloat(string name) => valeurs.GetValueOrDefault(name);
+        public void SetFloat(string name, float value) { }
     }
 
     public class ScriptableObject : Object { }
@@ -384,9 +377,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { rect = rect };
     }
 
     public class WWWForm

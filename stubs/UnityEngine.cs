@@ -178,7 +178,8 @@ namespace UnityEngine
         internal bool Avancer()
         {
             if (!routine.MoveNext()) return false;
-            reprise = Time.time + (routine.Current is WaitForSeconds w ? w.secondes : 0);
+            // yield return null (or a WWW) waits at least until the next frame.
+            reprise = Time.time + (routine.Current is WaitForSeconds w ? w.secondes : Player.frameSeconds);
             return true;
         }
 
@@ -187,7 +188,7 @@ namespace UnityEngine
         internal bool Prete()
         {
             if (routine.Current is WWW www && !www.isDone) { Thread.Sleep(1); return false; }
-            return Time.time > reprise || routine.Current is WaitForSeconds && Time.time >= reprise;
+            return Time.time >= reprise;
         }
     }
 
@@ -208,7 +209,7 @@ namespace UnityEngine
     /// </summary>
     public static class Player
     {
-        const float frameSeconds = 0.02f;
+        internal const float frameSeconds = 0.02f;
         internal static readonly List<GameObject> objets = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();

@@ -51,9 +51,13 @@ public class get_evenement_localdata : MonoBehaviour {
             yield return www;
             print("Loading from the device");
 
-            Rect rec = new Rect(0, 0, www.texture.width, www.texture.height);
-            image_evenement.GetComponent<Image>().sprite = Sprite.Create(www.texture, rec, new Vector2(0.5f, 0.5f), 100);
-            image_evenement.GetComponent<Image>().CrossFadeAlpha(255, 500, false);
+            if (string.IsNullOrEmpty(www.error))
+            {
+                Rect rec = new Rect(0, 0, www.texture.width, www.texture.height);
+                image_evenement.GetComponent<Image>().sprite = Sprite.Create(www.texture, rec, new Vector2(0.5f, 0.5f), 100);
+                image_evenement.GetComponent<Image>().CrossFadeAlpha(255, 500, false);
+            }
+            www.Dispose();
         }
         else if (File.Exists(Application.streamingAssetsPath + "/images_events/" + mission_infos.image_evenement))
         {

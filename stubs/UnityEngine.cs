@@ -389,7 +389,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP request (a form is posted url-encoded); error stays null on success.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task requete;
@@ -409,6 +409,7 @@ namespace UnityEngine
         }
 
         public WWW(string url, WWWForm form = null) { requete = Task.Run(() => Envoyer(url, form)); }
+        public void Dispose() { } // the stand-in holds no native download to release
 
         async Task Envoyer(string url, WWWForm form)
         {

@@ -80,7 +80,7 @@ public class classement : MonoBehaviour {
 					numero_ligne=numero_ligne+1;
 					// The template needs children named numero, utilisateur, competence_1 to
 					// competence_4, niveau and Image, or Find returns null.
-					GameObject newLine = Instantiate(ligne_classement_Template) as GameObject;
+					GameObject newLine = Instantiate(ligne_classement_Template);
 					newLine.SetActive (true);
 					newLine.transform.Find ("numero").GetComponent<Text> ().text = numero_ligne.ToString ();
 					newLine.transform.Find ("utilisateur").GetComponent<Text> ().text = array.nom;

@@ -314,7 +314,7 @@ public class Loop_Missions : MonoBehaviour
         // The one-second pause comes after the sequence ends. The target is read from fields that
         // Update refreshes every frame.
         yield return new WaitForSeconds(1);
-		DG.Tweening.ShortcutExtensions.DOMove(laCamera, new Vector3(position_markeur_joueur_x, -1853.1f, position_markeur_joueur_z), 1.0f);
+		laCamera.DOMove(new Vector3(position_markeur_joueur_x, -1853.1f, position_markeur_joueur_z), 1.0f);
         if (GameControl.control.tutoriel) {
             popup_tutoriel_carte.GetComponent<popup_tutoriel>().open_popup_tutoriel();
         }		
@@ -322,7 +322,7 @@ public class Loop_Missions : MonoBehaviour
 
     public void go_to_my_position()
     {
-		DG.Tweening.ShortcutExtensions.DOMove(laCamera, new Vector3(position_markeur_joueur_x, -1853.1f, position_markeur_joueur_z), 1.0f);
+		laCamera.DOMove(new Vector3(position_markeur_joueur_x, -1853.1f, position_markeur_joueur_z), 1.0f);
     }
 
 

@@ -400,10 +400,10 @@ public class get_3reponses_localdata : MonoBehaviour {
         //calcul du temps pour l'affichage
         string timeleftH = Mathf.FloorToInt((float)time_left.TotalHours).ToString();
         string timeleftm = time_left.Minutes.ToString();
-        string timeleft = time_left.Seconds.ToString();
+        string timelefts = time_left.Seconds.ToString();
 
         //affichage du temps
-        text_time_left.text = timeleftH + "H:" + timeleftm + "m" + timeleft + "s";
+        text_time_left.text = timeleftH + "H:" + timeleftm + "m" + timelefts + "s";
 
         // The lock ends once the five minutes are over, even if the screen stayed open the whole
         // time.
